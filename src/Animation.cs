@@ -17,6 +17,9 @@ namespace Engine
         /// These are the playback modes that an animation can have.  Normally, animations are set to looping mode.
         /// </summary>
         public enum MODES { LOOPING, ONCE_AND_RETURN, ONCE_AND_FREEZE };
+        public const int LOOP = (int)MODES.LOOPING;
+        public const int ONCE = (int)MODES.ONCE_AND_RETURN;
+        public const int STAY_ON_END = (int)MODES.ONCE_AND_FREEZE;
 
         /// <summary>
         /// This is a name associated with the animation, for example:  walking, running, waving-goodbye, etc.

@@ -10,6 +10,14 @@ namespace Engine
 	{
 		private static ContentManager2 inst = new ContentManager2();
 
+		/// <summary>
+		/// Pack ids.
+		/// </summary>
+		public static class Directory
+		{
+			public const int Misc = 0;
+		}
+
 		public static ContentManager2 Inst
 		{
 			get { return inst; }

@@ -172,9 +172,10 @@ namespace Engine
 
         public static void LoadSpacingFile(string fontName)
         {
-            // The path is built as Content\Textures/ImageFonts/<font>_spacing.ifs. The file needs
-            // at least 91 lines, each holding a single integer, or ReadLine or Int32.Parse throws.
-            using (StreamReader stream = new StreamReader("Content\\" + ROOT + fontName + SPACING))
+            // The path is Content/Textures/ImageFonts/<font>_spacing.ifs beside the program. The
+            // file needs at least 91 lines, each holding a single integer, or ReadLine or
+            // Int32.Parse throws.
+            using (StreamReader stream = new StreamReader(TitleContainer.OpenStream("Content/" + ROOT + fontName + SPACING)))
             {
                 int[] data = new int[FRAMES_PER_FONT];
 
