@@ -137,6 +137,10 @@ namespace Engine
             mySize = size;
             myAlignment = align;
 
+            // Without a texture, the sheet named after the font is loaded from ROOT.
+            if (tex == null)
+                tex = ContentManager2.Inst.Load<Texture2D>(ContentManager2.Directory.Misc, ROOT + font);
+
             // The sheet is used as a frame table, not as an animation. Each character sprite shows
             // one fixed frame.
             myAni = new Animation(myFontName, tex, FRAMES_PER_FONT, FRAMES_PER_ROW, FRAMES_PER_COL);

@@ -90,6 +90,10 @@ namespace Engine
       public bool musicOn = true;
       public bool sfxOn = true;
 
+      SFXMixer sfxMixer;
+      MusicMixer musicMixer;
+      List<object> mixed = new List<object>();
+
       private static SoundManager inst = new SoundManager();
       public static SoundManager Inst { get { return inst; } }
 
@@ -471,10 +475,11 @@ namespace Engine
       public void SetTrackFadeMode(Music.WAV music, int trackNum, Music.FadeMode fadeMode)
       {
           music.fadeMode[trackNum] = fadeMode;
+          Mix(music);
       }
       /// <summary>
-      /// Only sets flags, and only on an instance that is currently playing with effects on. The
-      /// volume is not changed here.
+      /// Sets the flags and hands the sound to the mixer, only on an instance that is currently
+      /// playing with effects on. The volume is not changed here; the mixer lowers it.
       /// </summary>
       public void setFadeOut(SFX sfx)
       {
@@ -482,6 +487,7 @@ namespace Engine
           {
               sfx.fadeOut = true;
               sfx.fadeIn = false;
+              Mix(sfx);
           }
       }
       public void setFadeIn(SFX sfx, bool fireAndForget, bool loop = false)
@@ -493,6 +499,33 @@ namespace Engine
               PlaySound(sfx, fireAndForget, loop);
               sfx.fadeIn = true;
               sfx.fadeOut = false;
+              Mix(sfx);
+          }
+      }
+      /// <summary>
+      /// Hands a sound whose fade is set to its mixer, once. Each mixer is created, with the
+      /// running game, for the first sound it gets.
+      /// </summary>
+      private void Mix(SFX sfx)
+      {
+          if (!mixed.Contains(sfx))
+          {
+              mixed.Add(sfx);
+              if (sfxMixer == null)
+                  sfxMixer = new SFXMixer(sfx, BaseObject.gameLoop);
+              else
+                  sfxMixer.addSfx(sfx);
+          }
+      }
+      private void Mix(Music.WAV music)
+      {
+          if (!mixed.Contains(music))
+          {
+              mixed.Add(music);
+              if (musicMixer == null)
+                  musicMixer = new MusicMixer(music, BaseObject.gameLoop);
+              else
+                  musicMixer.addMusic(music);
           }
       }
       /// <summary>
