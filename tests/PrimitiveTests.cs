@@ -1,0 +1,60 @@
+using Engine;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+namespace Engine.Tests
+{
+    public class PrimitiveTests
+    {
+        [Fact]
+        public void StripsDrawThroughTheCamera()
+        {
+            Color[] pixel = GameHost.Run(() =>
+            {
+                GraphicsDevice device = GraphicsManager.Inst.DeviceManager.GraphicsDevice;
+                Camera cam = CameraManager.Inst.GameCam;
+                cam.jump(0, 0);
+                cam.Update(new GameTime());
+                device.Clear(Color.Black);
+
+                Vector3[] points = { new Vector3(-50, 0, 0), new Vector3(0, 0, 0), new Vector3(50, 0, 0) };
+                TriangleStrip strip = new TriangleStrip(points, Color.Blue, 20, 1);
+                strip.Draw(cam);
+                Vector3 pos = new Vector3(300, 0, 0);
+                strip.Draw(cam, ref pos, MathHelper.PiOver2);
+                new LineStrip(new Vector3(-300, -300, 0), new Vector3(-300, 300, 0), Color.Green).Draw(cam);
+                new LineStrip(points, Color.White).Draw(cam);
+                new LineStrip().Draw(cam);
+
+                // The lines take the sprite effect's colour from the last sprite drawn, so only
+                // the strips are looked at.
+                Color[] middle = new Color[1], right = new Color[1];
+                device.GetBackBufferData(new Rectangle(620, 370, 1, 1), middle, 0, 1);
+                device.GetBackBufferData(new Rectangle(940, 320, 1, 1), right, 0, 1);
+                return new[] { middle[0], right[0] };
+            });
+            Assert.Equal(Color.Blue, pixel[0]);
+            Assert.Equal(Color.Blue, pixel[1]);
+        }
+
+        [Fact]
+        public void TriangleStripVerticesFromPointsAndThickness()
+        {
+            Vector3[] points = { new Vector3(0, 0, 0), new Vector3(10, 0, 0), new Vector3(10, 10, 0) };
+            TriangleStrip strip = GameHost.Run(() => new TriangleStrip(points, Color.White, 2, 0.5f));
+            Assert.Equal(6, strip.vertices.Length);
+            Assert.Equal(new Vector3(0, -2, 0), strip.vertices[0].Position);
+            Assert.Equal(new Vector3(0, 2, 0), strip.vertices[1].Position);
+            float d = 2 / (float)System.Math.Sqrt(2);
+            Assert.Equal(10 + d, strip.vertices[2].Position.X, 4);
+            Assert.Equal(-d, strip.vertices[2].Position.Y, 4);
+            Assert.Equal(new Vector3(12, 10, 0), strip.vertices[4].Position);
+            Assert.Equal(0.5f, strip.getAlpha());
+
+            TriangleStrip quad = GameHost.Run(() => new TriangleStrip(Vector3.Zero, new Vector3(10, 0, 0), Color.White, 1, 1));
+            Assert.Equal(new Vector3(0, -1, -1), quad.vertices[0].Position);
+            Assert.Equal(new Vector3(10, 1, 1), quad.vertices[2].Position);
+        }
+    }
+}
