@@ -80,6 +80,26 @@ namespace Engine.Tests
                 Run(() => { });
         }
 
+        /// <summary>
+        /// Checks the condition in each update, for up to the given number of updates; true once
+        /// it holds.
+        /// </summary>
+        public static bool Until(Func<bool> condition, int updates = 30)
+        {
+            bool held = false;
+            Action check = null;
+            check = () =>
+            {
+                held = condition();
+                if (!held && --updates > 0)
+                    work.Enqueue(check);
+            };
+            Run(check);
+            while (!held && updates > 0)
+                Thread.Sleep(5);
+            return held;
+        }
+
         class Pump : GameComponent
         {
             public Pump(Game game) : base(game)
@@ -89,8 +109,9 @@ namespace Engine.Tests
 
             public override void Update(GameTime gameTime)
             {
+                // Only what was queued before this update; work queued now waits for the next.
                 Action action;
-                while (work.TryDequeue(out action))
+                for (int count = work.Count; count > 0 && work.TryDequeue(out action); count--)
                     action();
             }
         }
