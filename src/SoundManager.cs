@@ -452,24 +452,26 @@ namespace Engine
       {
          if (sound.inst != null)
          {
-            // The result is clamped into 0..1 so that repeated steps cannot leave the range. For
-            // example, 0.1 minus 0.25 gives 0.
-            sound.inst.Volume -= amount;
-            if (sound.inst.Volume < 0)
+            // The result is clamped into 0..1 before it is set, since the instance refuses a
+            // volume outside that range. For example, 0.1 minus 0.25 gives 0.
+            float volume = sound.inst.Volume - amount;
+            if (volume < 0)
             {
-               sound.inst.Volume = 0;
+               volume = 0;
             }
+            sound.inst.Volume = volume;
          }
       }
       public void VolumeIncr(SFX sound, float amount)
       {
          if (sound.inst != null)
          {
-            sound.inst.Volume += amount;
-            if (sound.inst.Volume > 1)
+            float volume = sound.inst.Volume + amount;
+            if (volume > 1)
             {
-               sound.inst.Volume = 1;
+               volume = 1;
             }
+            sound.inst.Volume = volume;
          }
       }
       public void SetTrackFadeMode(Music.WAV music, int trackNum, Music.FadeMode fadeMode)
