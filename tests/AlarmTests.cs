@@ -12,17 +12,6 @@ namespace Engine.Tests
             return new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(milliseconds));
         }
 
-        // An alarm the game does not update, driven by hand.
-        static Alarm Detached(int time)
-        {
-            return GameHost.Run(() =>
-            {
-                Alarm alarm = new Alarm(time);
-                GameHost.Game.Components.Remove(alarm);
-                return alarm;
-            });
-        }
-
         [Fact]
         public void RunningAlarmRaisesOnExpireOnce()
         {
@@ -46,7 +35,7 @@ namespace Engine.Tests
         [Fact]
         public void PauseHoldsTheTimeAndResumeGoesOn()
         {
-            Alarm alarm = Detached(100);
+            Alarm alarm = GameHost.Detached(() => new Alarm(100));
             alarm.start();
             alarm.Update(Elapsed(30));
             alarm.pause();
@@ -60,7 +49,7 @@ namespace Engine.Tests
         [Fact]
         public void FinishedAlarmStaysStoppedUntilStart()
         {
-            Alarm alarm = Detached(10);
+            Alarm alarm = GameHost.Detached(() => new Alarm(10));
             alarm.start();
             alarm.Update(Elapsed(25));
             alarm.resume();
@@ -75,7 +64,7 @@ namespace Engine.Tests
         public void ForceExpireSetsTheFlagWithoutRaisingOrStopping()
         {
             int fired = 0;
-            Alarm alarm = Detached(100);
+            Alarm alarm = GameHost.Detached(() => new Alarm(100));
             alarm.onExpire += (sender, e) => { fired++; return true; };
             alarm.start();
             alarm.forceExpire();

@@ -12,15 +12,9 @@ namespace Engine.Tests
             return new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(milliseconds));
         }
 
-        // A camera the game does not update, driven by hand.
         static Camera Detached()
         {
-            return GameHost.Run(() =>
-            {
-                Camera cam = new Camera((int)IDs.ID.CAMERA);
-                GameHost.Game.Components.Remove(cam);
-                return cam;
-            });
+            return GameHost.Detached(() => new Camera((int)IDs.ID.CAMERA));
         }
 
         [Fact]

@@ -81,6 +81,20 @@ namespace Engine.Tests
         }
 
         /// <summary>
+        /// Makes a component on the game's thread and takes it out of the game's updates, so a
+        /// test drives it by hand.
+        /// </summary>
+        public static T Detached<T>(Func<T> create) where T : IGameComponent
+        {
+            return Run(() =>
+            {
+                T component = create();
+                game.Components.Remove(component);
+                return component;
+            });
+        }
+
+        /// <summary>
         /// Checks the condition in each update, for up to the given number of updates; true once
         /// it holds.
         /// </summary>

@@ -103,12 +103,7 @@ namespace Engine.Tests
         [Fact]
         public void BaseObjectDirectionMatricesAndRange()
         {
-            Alarm obj = GameHost.Run(() =>
-            {
-                Alarm a = new Alarm(0);
-                GameHost.Game.Components.Remove(a);
-                return a;
-            });
+            Alarm obj = GameHost.Detached(() => new Alarm(0));
             obj.direction = new Vector3(-1, 1, 0);
             Assert.Equal(Math.PI * 0.75, obj.getDirectionRad(), Precision);
             Assert.Equal(135.0, obj.getDirectionDeg(), 2);
