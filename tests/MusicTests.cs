@@ -113,7 +113,6 @@ namespace Engine.Tests
                 Assert.Empty(SoundManager.soundList);
                 foreach (ContentManager manager in managers)
                     Assert.Throws<ObjectDisposedException>(() => manager.Load<SoundEffect>("SFX/Misc/Kids"));
-                SoundM.loadUsedEverywhere();
             });
         }
     }

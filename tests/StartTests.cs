@@ -24,7 +24,10 @@ namespace Engine.Tests
             Assert.Same(Sprite.Effect.CurrentTechnique.Passes[0], Sprite.Pass);
             Assert.Contains(CameraManager.Inst.GameCam, game.Components);
             Assert.Contains(CameraManager.Inst.HudCam, game.Components);
-            Assert.NotNull(SoundManager.Inst.confirm);
+            SoundManager SoundM = SoundManager.Inst;
+            Assert.All(new object[] { SoundM.usedEverywhereContent, SoundM.WorldIndependentGameplayContent, SoundM.NonGameplayContent,
+                SoundM.gameplayMusicContent, SoundM.forestContent, SoundM.cityContent }, Assert.NotNull);
+            Assert.NotNull(SoundM.confirm);
             Assert.Equal(91, ImageFont.SpacingTable[ImageFont.DEFAULT_FONT_NAME].Length);
             Assert.NotNull(ContentManager2.Inst.Load<Texture2D>(ContentManager2.Directory.Misc, "Misc\\C_Line"));
         }
