@@ -173,11 +173,11 @@ namespace Engine
 
             vertices = new VertexPositionColorTexture[4];
 
-            // Corners are ordered around the quad rather than zigzagging as a strip expects.
+            // Corners zigzag across the quad, as a strip expects.
             vertices[0] = new VertexPositionColorTexture(vert1 - perpVec * thickness, color, Vector2.Zero);
             vertices[1] = new VertexPositionColorTexture(vert1 + perpVec * thickness, color, Vector2.Zero);
-            vertices[2] = new VertexPositionColorTexture(vert2 + perpVec * thickness, color, Vector2.Zero);
-            vertices[3] = new VertexPositionColorTexture(vert2 - perpVec * thickness, color, Vector2.Zero);
+            vertices[2] = new VertexPositionColorTexture(vert2 - perpVec * thickness, color, Vector2.Zero);
+            vertices[3] = new VertexPositionColorTexture(vert2 + perpVec * thickness, color, Vector2.Zero);
 
             numVerts = 4;
             numPrimitives = 2;

@@ -522,8 +522,8 @@ namespace Engine
                     int spaceOffset = 1;
                     if (lastSpace < 0)
                     {
-                        //If no space was found, incease the spaceOffset
-                        spaceOffset = 2;
+                        //If no space was found, break before the overflowing character
+                        spaceOffset = 0;
                         lastSpace = i;
                         //Increase the extra chars as we inserted a line break
                         extraChars++;

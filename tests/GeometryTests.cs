@@ -101,6 +101,20 @@ namespace Engine.Tests
         }
 
         [Fact]
+        public void StraightUpOrDownFacesThatWay()
+        {
+            Alarm obj = GameHost.Detached(() => new Alarm(0));
+            obj.direction = new Vector3(0, -1, 0);
+            Assert.Equal(-Math.PI / 2, obj.getDirectionRad(), Precision);
+
+            obj.direction = new Vector3(0, 1, 0);
+            obj.AssembleMatrices();
+            Vector3 facing = Vector3.Transform(Vector3.UnitX, obj.matrix);
+            Assert.Equal(0, facing.X, Precision);
+            Assert.Equal(1, facing.Y, Precision);
+        }
+
+        [Fact]
         public void BaseObjectDirectionMatricesAndRange()
         {
             Alarm obj = GameHost.Detached(() => new Alarm(0));
@@ -109,10 +123,6 @@ namespace Engine.Tests
             Assert.Equal(135.0, obj.getDirectionDeg(), 2);
             Vector2 dir = new Vector2(0, -1);
             Assert.Equal(-Math.PI / 2, obj.getDirectionRad(ref dir), Precision);
-
-            // X = 0 counts as pointing left: up turns into down.
-            obj.direction = new Vector3(0, 1, 0);
-            Assert.Equal(Math.PI * 1.5, obj.getDirectionRad(), Precision);
 
             obj.direction = new Vector3(-1, 0, 0);
             obj.position = new Vector3(5, 6, 7);

@@ -54,7 +54,33 @@ namespace Engine.Tests
 
             TriangleStrip quad = GameHost.Run(() => new TriangleStrip(Vector3.Zero, new Vector3(10, 0, 0), Color.White, 1, 1));
             Assert.Equal(new Vector3(0, -1, -1), quad.vertices[0].Position);
-            Assert.Equal(new Vector3(10, 1, 1), quad.vertices[2].Position);
+            Assert.Equal(new Vector3(10, -1, -1), quad.vertices[2].Position);
+        }
+
+        [Fact]
+        public void TwoPointTriangleStripDrawsTheWholeBar()
+        {
+            Color[] pixel = GameHost.Run(() =>
+            {
+                GraphicsDevice device = GraphicsManager.Inst.DeviceManager.GraphicsDevice;
+                Camera cam = CameraManager.Inst.GameCam;
+                cam.jump(0, 0);
+                cam.Update(new GameTime());
+                device.Clear(Color.Black);
+
+                TriangleStrip bar = new TriangleStrip(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), Color.Red, 5, 1);
+                bar.Draw(cam);
+                Vector3 pos = new Vector3(-300, 0, 0);
+                bar.Draw(cam, ref pos, MathHelper.PiOver2);
+
+                // World (90, -2) on the straight bar and (-302, 90) on the turned one.
+                Color[] straight = new Color[1], turned = new Color[1];
+                device.GetBackBufferData(new Rectangle(730, 362, 1, 1), straight, 0, 1);
+                device.GetBackBufferData(new Rectangle(338, 270, 1, 1), turned, 0, 1);
+                return new[] { straight[0], turned[0] };
+            });
+            Assert.Equal(Color.Red, pixel[0]);
+            Assert.Equal(Color.Red, pixel[1]);
         }
     }
 }
