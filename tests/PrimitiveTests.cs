@@ -1,5 +1,6 @@
 using Engine;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
@@ -81,6 +82,37 @@ namespace Engine.Tests
             });
             Assert.Equal(Color.Red, pixel[0]);
             Assert.Equal(Color.Red, pixel[1]);
+        }
+
+        [Fact]
+        public void LineStripDrawnWithTheEffectFromContentShowsItsOwnColour()
+        {
+            Color[] column = GameHost.Run(() =>
+            {
+                GraphicsDevice device = GraphicsManager.Inst.DeviceManager.GraphicsDevice;
+                Camera cam = CameraManager.Inst.GameCam;
+                cam.jump(0, 0);
+                cam.Update(new GameTime());
+                device.Clear(Color.Black);
+
+                // A fresh copy of the effect, which no Sprite has set yet.
+                Effect game = GraphicsManager.Inst.spriteEffect;
+                ContentManager fresh = new ContentManager(GameHost.Game.Services, "Content");
+                GraphicsManager.Inst.spriteEffect = fresh.Load<Effect>("Effects/Sprite");
+                try
+                {
+                    new LineStrip(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), Color.Lime).Draw(cam);
+                }
+                finally
+                {
+                    GraphicsManager.Inst.spriteEffect = game;
+                }
+                Color[] pixels = new Color[9];
+                device.GetBackBufferData(new Rectangle(640, 356, 1, 9), pixels, 0, 9);
+                fresh.Unload();
+                return pixels;
+            });
+            Assert.Contains(Color.Lime, column);
         }
     }
 }

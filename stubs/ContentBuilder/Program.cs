@@ -5,6 +5,7 @@
 // Usage: ContentBuilder <source folder> <output folder>
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -112,6 +113,7 @@ namespace ContentBuilder
 		{
 			List<string> names = new List<string>();
 			List<string> kinds = new List<string>();
+			List<float> starts = new List<float>();
 			foreach (string spec in parameterSpecs)
 			{
 				if (spec.StartsWith("-"))
@@ -120,12 +122,15 @@ namespace ContentBuilder
 					{
 						names.Add("Unused" + names.Count);
 						kinds.Add("unused");
+						starts.Add(0);
 					}
 				}
 				else
 				{
-					names.Add(spec.Split(':')[0]);
-					kinds.Add(spec.Split(':')[1]);
+					string[] parts = spec.Split(':');
+					names.Add(parts[0]);
+					kinds.Add(parts[1]);
+					starts.Add(parts.Length > 2 ? float.Parse(parts[2], CultureInfo.InvariantCulture) : 0);
 				}
 			}
 
@@ -171,9 +176,10 @@ namespace ContentBuilder
 				writer.Write((byte)columns);
 				writer.Write(0);
 				writer.Write(0);
-				if (type == 3)
+				// Every component starts at the parameter's start value.
+				for (int v = 0; type == 3 && v < rows * columns; v++)
 				{
-					writer.Write(new byte[rows * columns * 4]);
+					writer.Write(starts[i]);
 				}
 			}
 
