@@ -8,16 +8,30 @@ namespace Engine.Tests
 {
     public class PrimitiveTests
     {
+        // GameCam at the origin over a black back buffer: world (x, y) is pixel (640 + x, 360 - y).
+        static Camera ClearedGameCam()
+        {
+            Camera cam = CameraManager.Inst.GameCam;
+            cam.jump(0, 0);
+            cam.Update(new GameTime());
+            GraphicsManager.Inst.DeviceManager.GraphicsDevice.Clear(Color.Black);
+            return cam;
+        }
+
+        // The back buffer's pixels in a column of the given height.
+        static Color[] Pixels(int x, int y, int height)
+        {
+            Color[] data = new Color[height];
+            GraphicsManager.Inst.DeviceManager.GraphicsDevice.GetBackBufferData(new Rectangle(x, y, 1, height), data, 0, height);
+            return data;
+        }
+
         [Fact]
         public void StripsDrawThroughTheCamera()
         {
             Color[] pixel = GameHost.Run(() =>
             {
-                GraphicsDevice device = GraphicsManager.Inst.DeviceManager.GraphicsDevice;
-                Camera cam = CameraManager.Inst.GameCam;
-                cam.jump(0, 0);
-                cam.Update(new GameTime());
-                device.Clear(Color.Black);
+                Camera cam = ClearedGameCam();
 
                 Vector3[] points = { new Vector3(-50, 0, 0), new Vector3(0, 0, 0), new Vector3(50, 0, 0) };
                 TriangleStrip strip = new TriangleStrip(points, Color.Blue, 20, 1);
@@ -30,10 +44,7 @@ namespace Engine.Tests
 
                 // The lines take the sprite effect's colour from the last sprite drawn, so only
                 // the strips are looked at.
-                Color[] middle = new Color[1], right = new Color[1];
-                device.GetBackBufferData(new Rectangle(620, 370, 1, 1), middle, 0, 1);
-                device.GetBackBufferData(new Rectangle(940, 320, 1, 1), right, 0, 1);
-                return new[] { middle[0], right[0] };
+                return new[] { Pixels(620, 370, 1)[0], Pixels(940, 320, 1)[0] };
             });
             Assert.Equal(Color.Blue, pixel[0]);
             Assert.Equal(Color.Blue, pixel[1]);
@@ -63,11 +74,7 @@ namespace Engine.Tests
         {
             Color[] pixel = GameHost.Run(() =>
             {
-                GraphicsDevice device = GraphicsManager.Inst.DeviceManager.GraphicsDevice;
-                Camera cam = CameraManager.Inst.GameCam;
-                cam.jump(0, 0);
-                cam.Update(new GameTime());
-                device.Clear(Color.Black);
+                Camera cam = ClearedGameCam();
 
                 TriangleStrip bar = new TriangleStrip(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), Color.Red, 5, 1);
                 bar.Draw(cam);
@@ -75,10 +82,7 @@ namespace Engine.Tests
                 bar.Draw(cam, ref pos, MathHelper.PiOver2);
 
                 // World (90, -2) on the straight bar and (-302, 90) on the turned one.
-                Color[] straight = new Color[1], turned = new Color[1];
-                device.GetBackBufferData(new Rectangle(730, 362, 1, 1), straight, 0, 1);
-                device.GetBackBufferData(new Rectangle(338, 270, 1, 1), turned, 0, 1);
-                return new[] { straight[0], turned[0] };
+                return new[] { Pixels(730, 362, 1)[0], Pixels(338, 270, 1)[0] };
             });
             Assert.Equal(Color.Red, pixel[0]);
             Assert.Equal(Color.Red, pixel[1]);
@@ -89,11 +93,7 @@ namespace Engine.Tests
         {
             Color[] column = GameHost.Run(() =>
             {
-                GraphicsDevice device = GraphicsManager.Inst.DeviceManager.GraphicsDevice;
-                Camera cam = CameraManager.Inst.GameCam;
-                cam.jump(0, 0);
-                cam.Update(new GameTime());
-                device.Clear(Color.Black);
+                Camera cam = ClearedGameCam();
 
                 // A fresh copy of the effect, which no Sprite has set yet.
                 Effect game = GraphicsManager.Inst.spriteEffect;
@@ -107,8 +107,7 @@ namespace Engine.Tests
                 {
                     GraphicsManager.Inst.spriteEffect = game;
                 }
-                Color[] pixels = new Color[9];
-                device.GetBackBufferData(new Rectangle(640, 356, 1, 9), pixels, 0, 9);
+                Color[] pixels = Pixels(640, 356, 9);
                 fresh.Unload();
                 return pixels;
             });
