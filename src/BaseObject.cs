@@ -137,7 +137,10 @@ namespace Engine
         public double getDirectionRad()
         {
             // Atan of Y/X alone gives only -pi/2..pi/2, so a half turn is added when X is
-            // negative. For X = 0 the division yields infinity, so Atan gives +-pi/2 (NaN if Y is 0).
+            // negative. For X = 0 the division yields infinity, so Atan gives +-pi/2; the zero
+            // vector has no direction and gives 0.
+            if (direction.X == 0 && direction.Y == 0)
+                return 0;
             double temp = (double)Math.Atan((double)(direction.Y / direction.X));
 
             if (direction.X < 0)

@@ -59,9 +59,8 @@ namespace Engine
 
             GM.spriteEffect.CurrentTechnique.Passes[0].Apply();
 
-            // Only one line segment is drawn, so only the first two vertices are used even when
-            // more are supplied.
-            GM.DeviceManager.GraphicsDevice.DrawUserPrimitives(PrimitiveType.LineStrip, vertices, 0, NUM_PRIMITIVES);
+            // A strip of n vertices has n - 1 segments.
+            GM.DeviceManager.GraphicsDevice.DrawUserPrimitives(PrimitiveType.LineStrip, vertices, 0, vertices.Length - 1);
         }
     }
     public class TriangleStrip
@@ -167,9 +166,8 @@ namespace Engine
 
             //temp is the Z cross with diff so we can calculate a perp. vec
             Vector3 perpVec = Vector3.Cross(diff, -Vector3.UnitZ);
-            // Forcing Z to 1 adds thickness to the Z of the two + corners and subtracts it from
-            // the two - corners, so the corners do not share one depth.
-            perpVec.Z = 1;
+            // Z is kept at 0, so the band lies flat at the depth of its two points.
+            perpVec.Z = 0;
 
             vertices = new VertexPositionColorTexture[4];
 

@@ -112,6 +112,11 @@ namespace Engine.Tests
             Vector3 facing = Vector3.Transform(Vector3.UnitX, obj.matrix);
             Assert.Equal(0, facing.X, Precision);
             Assert.Equal(1, facing.Y, Precision);
+
+            // The default zero direction faces +X.
+            obj.direction = Vector3.Zero;
+            obj.AssembleMatrices();
+            Assert.Equal(Vector3.UnitX, Vector3.Transform(Vector3.UnitX, obj.matrix));
         }
 
         [Fact]

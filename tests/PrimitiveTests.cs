@@ -65,8 +65,8 @@ namespace Engine.Tests
             Assert.Equal(0.5f, strip.getAlpha());
 
             TriangleStrip quad = GameHost.Run(() => new TriangleStrip(Vector3.Zero, new Vector3(10, 0, 0), Color.White, 1, 1));
-            Assert.Equal(new Vector3(0, -1, -1), quad.vertices[0].Position);
-            Assert.Equal(new Vector3(10, -1, -1), quad.vertices[2].Position);
+            Assert.Equal(new Vector3(0, -1, 0), quad.vertices[0].Position);
+            Assert.Equal(new Vector3(10, -1, 0), quad.vertices[2].Position);
         }
 
         [Fact]
@@ -91,7 +91,7 @@ namespace Engine.Tests
         [Fact]
         public void LineStripDrawnWithTheEffectFromContentShowsItsOwnColour()
         {
-            Color[] column = GameHost.Run(() =>
+            Color[][] columns = GameHost.Run(() =>
             {
                 Camera cam = ClearedGameCam();
 
@@ -102,16 +102,19 @@ namespace Engine.Tests
                 try
                 {
                     new LineStrip(new Vector3(-100, 0, 0), new Vector3(100, 0, 0), Color.Lime).Draw(cam);
+                    // Only the second segment of this strip crosses world x = 60.
+                    new LineStrip(new[] { new Vector3(-200, 100, 0), new Vector3(-200, 50, 0), new Vector3(100, 50, 0) }, Color.Magenta).Draw(cam);
                 }
                 finally
                 {
                     GraphicsManager.Inst.spriteEffect = game;
                 }
-                Color[] pixels = Pixels(640, 356, 9);
+                Color[][] pixels = { Pixels(640, 356, 9), Pixels(700, 306, 9) };
                 fresh.Unload();
                 return pixels;
             });
-            Assert.Contains(Color.Lime, column);
+            Assert.Contains(Color.Lime, columns[0]);
+            Assert.Contains(Color.Magenta, columns[1]);
         }
     }
 }
