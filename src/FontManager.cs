@@ -217,9 +217,9 @@ namespace Engine
 
         /// <summary>
         /// This adds onto myRowLengths and never clears it. The array must be new or zeroed first,
-        /// as initSprites, changeSprites and applySizeChange leave it. Row lengths use the full
-        /// scaled spacing of every character in the row, and the result is what Draw uses to align
-        /// the row.
+        /// as initSprites, changeSprites, applySizeChange and setFont leave it. Row lengths use the
+        /// full scaled spacing of every character in the row, and the result is what Draw uses to
+        /// align the row.
         /// </summary>
         private void calcRowLengths()
         {
@@ -310,6 +310,10 @@ namespace Engine
         {
             int numRows = 1;
 
+            // One sprite per character: extra ones are dropped, and a character without a sprite
+            // gets a new one.
+            Array.Resize(ref mySprites, myText.Length);
+
             //Create a new sprite for each character in the text
             for (int i = 0; i < myText.Length; i++)
             {
@@ -318,6 +322,8 @@ namespace Engine
 
                 if (text != LINE_BREAK_CHAR)
                 {
+                    if (mySprites[i] == null)
+                        mySprites[i] = new Sprite(myAni, myWidth * mySize, myHeight * mySize, true);
                     mySprites[i].setFrame(CHAR_SET.IndexOf(text) + 1);
                 }
                 //Reset the x offset to 0 and increment the y
@@ -573,7 +579,8 @@ namespace Engine
             //Load the spacing file
             initSpacing();
 
-            //Calculate all the row lengths
+            //Calculate all the row lengths, from zero
+            Array.Clear(myRowLengths, 0, myRowLengths.Length);
             calcRowLengths();
         }
 
