@@ -85,9 +85,8 @@ namespace Engine
         {
             if (bActive)
             {
-                // ElapsedGameTime.Milliseconds is only the milliseconds part of the span, so a
-                // frame of one second or longer loses its whole seconds.
-                timeRemaining -= gameTime.ElapsedGameTime.Milliseconds;
+                // The frame time counts in whole milliseconds, seconds included.
+                timeRemaining -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
                 if (timeRemaining <= 0)
                 {
                     // Clamped to zero so resume can tell an expired alarm from a paused one.

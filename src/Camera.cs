@@ -82,7 +82,7 @@ namespace Engine {
 
 
         public override void Update ( GameTime gameTime ) {
-            float deltaTime = gameTime.ElapsedGameTime.Milliseconds;
+            float deltaTime = (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             shakeOffset = Vector3.Zero;
             if ( shakeMode != ( int ) CAM_SHAKE.NONE ) {
@@ -102,8 +102,7 @@ namespace Engine {
                     }
                 }
                 else if ( shakeMode == ( int ) CAM_SHAKE.TIMED ) {
-                    // ElapsedGameTime.Milliseconds is only the millisecond component of the frame
-                    // time, so a frame of one second or longer is undercounted here.
+                    // The frame time counts in whole milliseconds.
                     shakeTimer -= deltaTime;
                     // Stops once 10 ms or less remain rather than at zero, so the shake can end up
                     // to about one frame early.

@@ -128,7 +128,7 @@ namespace Engine
         public void getInputStates(GameTime gTime)
         {
             getGamepadStates();
-            updateTimedRumble((float)gTime.ElapsedGameTime.Milliseconds);
+            updateTimedRumble((int)gTime.ElapsedGameTime.TotalMilliseconds);
         }
 
         /// <summary>
@@ -143,6 +143,9 @@ namespace Engine
             if (connectionStatusWait > CONNECTION_STATUS_READY)
             {
                 getConnectionStatus();
+                // A pad connected since the start gets timed rumble too.
+                for (int i = 0; i < MAX_GAMEPADS; i++)
+                    bGamePadRumble[i] = bGamepadConnected[i];
                 connectionStatusWait = 0;
             }
 
@@ -176,8 +179,7 @@ namespace Engine
             }
 
             // Only the controlling pad is read. Other pads keep their last values, so the
-            // any-controller queries mostly reflect that pad alone. Y is not read, so it never
-            // shows as pressed.
+            // any-controller queries mostly reflect that pad alone.
             if (bGamepadConnected[(int)controlling])
             {
                 //A Button
@@ -208,6 +210,16 @@ namespace Engine
                 else
                 {
                     currBtnPress[(int)controlling, (int)ButtonsEnum.X] = false;
+                }
+
+                //Y Button
+                if (GamePad.GetState(controlling).Buttons.Y == ButtonState.Pressed)
+                {
+                    currBtnPress[(int)controlling, (int)ButtonsEnum.Y] = true;
+                }
+                else
+                {
+                    currBtnPress[(int)controlling, (int)ButtonsEnum.Y] = false;
                 }
                 
                 //Up
@@ -524,8 +536,8 @@ namespace Engine
         }
 
         /// <summary>
-        /// Pads not connected at startup never get timed rumble, even if plugged in later, because
-        /// nothing else sets bGamePadRumble.
+        /// Pads connected at startup get timed rumble; getGamepadStates updates this when it
+        /// rechecks the connections.
         /// </summary>
         public void initializeRumble()
         {

@@ -40,8 +40,8 @@ namespace Engine.Tests
         [Fact]
         public void EveryButtonMapsToItsOwnSlot()
         {
-            int[] pad = { VirtualPad.B, VirtualPad.X, VirtualPad.Up, VirtualPad.Down, VirtualPad.Left, VirtualPad.Right, VirtualPad.LB, VirtualPad.RB, VirtualPad.Back, VirtualPad.Start, VirtualPad.Guide };
-            InputManager.ButtonsEnum[] slots = { InputManager.ButtonsEnum.B, InputManager.ButtonsEnum.X, InputManager.ButtonsEnum.Up, InputManager.ButtonsEnum.Down, InputManager.ButtonsEnum.Left, InputManager.ButtonsEnum.Right, InputManager.ButtonsEnum.LB, InputManager.ButtonsEnum.RB, InputManager.ButtonsEnum.Back, InputManager.ButtonsEnum.Start, InputManager.ButtonsEnum.Guide };
+            int[] pad = { VirtualPad.B, VirtualPad.X, VirtualPad.Y, VirtualPad.Up, VirtualPad.Down, VirtualPad.Left, VirtualPad.Right, VirtualPad.LB, VirtualPad.RB, VirtualPad.Back, VirtualPad.Start, VirtualPad.Guide };
+            InputManager.ButtonsEnum[] slots = { InputManager.ButtonsEnum.B, InputManager.ButtonsEnum.X, InputManager.ButtonsEnum.Y, InputManager.ButtonsEnum.Up, InputManager.ButtonsEnum.Down, InputManager.ButtonsEnum.Left, InputManager.ButtonsEnum.Right, InputManager.ButtonsEnum.LB, InputManager.ButtonsEnum.RB, InputManager.ButtonsEnum.Back, InputManager.ButtonsEnum.Start, InputManager.ButtonsEnum.Guide };
             for (int i = 0; i < pad.Length; i++)
             {
                 GameHost.Run(() => VirtualPad.Button(pad[i], true));

@@ -11,7 +11,7 @@ namespace Engine.Tests
     {
         const string SDL = "libSDL2-2.0.so.0";
 
-        public const int A = 0, B = 1, X = 2, Back = 4, Guide = 5, Start = 6, LB = 9, RB = 10, Up = 11, Down = 12, Left = 13, Right = 14;
+        public const int A = 0, B = 1, X = 2, Y = 3, Back = 4, Guide = 5, Start = 6, LB = 9, RB = 10, Up = 11, Down = 12, Left = 13, Right = 14;
         public const int LeftX = 0, LeftY = 1, RightX = 2, RightY = 3, LeftTrigger = 4, RightTrigger = 5;
 
         [StructLayout(LayoutKind.Sequential)]
