@@ -285,9 +285,9 @@ namespace Engine {
 			} else { //If we are already at the back of the animation...
 
 				switch (myCurAnimation.getPlaybackMode()) {
-				case Animation.LOOP: //If we've hit the end and we are at the end of our rope, start over.
+				case Animation.LOOP: //If we've hit the start, go round again from the end.
 					myPrevFrame = myCurFrame;
-					myCurFrame = myCurAnimation.getLoopBackFrame();
+					myCurFrame = myCurAnimation.getEndFrame();
 					resetUVs();
 					break;
 
@@ -576,8 +576,7 @@ namespace Engine {
 			myVerts[1].TextureCoordinate = myTexTopLeft;
 			myVerts[2].TextureCoordinate = myTexTopRight;
 			myVerts[3].TextureCoordinate = myTexBottomRight;
-			// When both flags are set the Y branch overwrites the X layout, so only the vertical
-			// flip is kept.
+			// With both flags set, the vertical flip is applied to the horizontal layout.
 			if (isMirroredX) {
 				myVerts[0].TextureCoordinate = myTexBottomRight;
 				myVerts[1].TextureCoordinate = myTexTopRight;
@@ -585,10 +584,10 @@ namespace Engine {
 				myVerts[3].TextureCoordinate = myTexBottomLeft;
 			}
 			if (isMirroredY) {
-				myVerts[0].TextureCoordinate = myTexTopLeft;
-				myVerts[1].TextureCoordinate = myTexBottomLeft;
-				myVerts[2].TextureCoordinate = myTexBottomRight;
-				myVerts[3].TextureCoordinate = myTexTopRight;
+				myVerts[0].TextureCoordinate = isMirroredX ? myTexTopRight : myTexTopLeft;
+				myVerts[1].TextureCoordinate = isMirroredX ? myTexBottomRight : myTexBottomLeft;
+				myVerts[2].TextureCoordinate = isMirroredX ? myTexBottomLeft : myTexBottomRight;
+				myVerts[3].TextureCoordinate = isMirroredX ? myTexTopLeft : myTexTopRight;
 			}
 				
 		}

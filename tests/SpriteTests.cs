@@ -55,9 +55,10 @@ namespace Engine.Tests
             Assert.Equal(3, sprite.getCurFrame());
             Assert.True(walk.getHasCycled());
 
+            // Backwards, the loop goes round again from the end frame.
             sprite.setFrame(1);
             sprite.prevFrame();
-            Assert.Equal(3, sprite.getCurFrame());
+            Assert.Equal(8, sprite.getCurFrame());
         }
 
         [Fact]
@@ -130,6 +131,10 @@ namespace Engine.Tests
             Assert.False(sprite.isMirroredX);
             sprite.resetUVs();
             Assert.Equal(new Vector2(0, 0.5f), sprite.getVerts()[1].TextureCoordinate);
+            sprite.flipUVs(true, false);
+            sprite.setFrame(2);
+            Assert.Equal(new Vector2(0.5f, 0.5f), sprite.getVerts()[1].TextureCoordinate);
+            Assert.Equal(new Vector2(0.25f, 0), sprite.getVerts()[3].TextureCoordinate);
 
             sprite.rotateUVs(MathHelper.Pi);
             Assert.Equal(1, sprite.getVerts()[1].TextureCoordinate.X, 4);
