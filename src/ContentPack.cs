@@ -49,7 +49,7 @@ namespace Engine
 			if (isDynamic)
 			{
 				// Only dynamic packs are marked loaded here. A fixed pack loaded item by item
-				// keeps IsLoaded false, so Unload skips it.
+				// keeps IsLoaded false until LoadAll, and Unload releases its items all the same.
 				IsLoaded = true;
 			}
 
@@ -77,7 +77,8 @@ namespace Engine
 
 		public void Unload()
 		{
-			if (IsLoaded)
+			// A fixed pack may hold items loaded one by one while IsLoaded is false.
+			if (IsLoaded || !isDynamic)
 			{
 				Content.Unload();
 				IsLoaded = false;

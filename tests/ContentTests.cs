@@ -56,11 +56,13 @@ namespace Engine.Tests
                 Assert.Throws<ArgumentException>(() => CM.AddPack(101, "Again", null, ""));
                 Assert.Throws<KeyNotFoundException>(() => CM.Load<SoundEffect>(999, "SFX/Misc/Kids"));
 
-                // Loading item by item leaves a fixed pack unloaded, so UnloadPack keeps its assets.
+                // Items loaded one by one are unloaded with the pack too.
                 SoundEffect kids = CM.Load<SoundEffect>(101, "SFX/Misc/Kids");
+                Assert.False(CM.ContentPacks[101].IsLoaded);
                 CM.UnloadPack(101);
-                Assert.False(kids.IsDisposed);
+                Assert.True(kids.IsDisposed);
 
+                kids = CM.Load<SoundEffect>(101, "SFX/Misc/Kids");
                 CM.LoadPack<SoundEffect>(101);
                 Assert.True(CM.ContentPacks[101].IsLoaded);
                 StringWriter printed = new StringWriter();
