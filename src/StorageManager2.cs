@@ -53,18 +53,24 @@ namespace Engine
 			}
 
 	        object returnObj;
-	        // FileMode.Open throws if the file does not exist in the container.
-	        using (Stream stream = Container.OpenFile(filename, FileMode.Open, FileAccess.Read))
+	        // FileMode.Open throws if the file does not exist in the container; a container opened
+	        // here is closed all the same.
+	        try
 	        {
-	            XmlSerializer serializer = new XmlSerializer(dataType);
-	            returnObj = serializer.Deserialize(stream);
-	            stream.Close();
+	            using (Stream stream = Container.OpenFile(filename, FileMode.Open, FileAccess.Read))
+	            {
+	                XmlSerializer serializer = new XmlSerializer(dataType);
+	                returnObj = serializer.Deserialize(stream);
+	                stream.Close();
+	            }
 	        }
-
-			if (containerToOpen != null)
-			{
-		    	CloseContainer();
-			}
+	        finally
+	        {
+				if (containerToOpen != null)
+				{
+			    	CloseContainer();
+				}
+	        }
 
 	        return returnObj;
 	    }
@@ -97,20 +103,27 @@ namespace Engine
 		    	OpenContainer(containerToOpen, playerIndex);
 			}
 
-	        for(int i = 0; i < items.Length; ++i)
+	        // A container opened here is closed, and what was written committed, even when an
+	        // item fails to serialize.
+	        try
 	        {
-	            using (Stream stream = Container.CreateFile(items[i].Filename))
+	            for(int i = 0; i < items.Length; ++i)
 	            {
-	                XmlSerializer serializer = new XmlSerializer(items[i].DataType);
-	                serializer.Serialize(stream, items[i].Data);
-	                stream.Close();
+	                using (Stream stream = Container.CreateFile(items[i].Filename))
+	                {
+	                    XmlSerializer serializer = new XmlSerializer(items[i].DataType);
+	                    serializer.Serialize(stream, items[i].Data);
+	                    stream.Close();
+	                }
 	            }
 	        }
-
-	        if (containerToOpen != null)
-			{
-		    	CloseContainer();
-			}
+	        finally
+	        {
+	            if (containerToOpen != null)
+				{
+			    	CloseContainer();
+				}
+	        }
 	    }
 
 		public void SignIn(PlayerIndex playerIndex, bool liveOnly)

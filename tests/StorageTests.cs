@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Engine;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -44,9 +45,10 @@ namespace Engine.Tests
         }
 
         [Fact]
-        public void MissingFilesThrow()
+        public void MissingFilesThrowAndTheContainerIsClosed()
         {
             Assert.Throws<FileNotFoundException>(() => SM.LoadFromStorage(PlayerIndex.One, "StorageTests", "none.xml", typeof(int)));
+            Assert.False((bool)typeof(StorageManager2).GetField("_IsContainerOpen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SM));
             Assert.Throws<FileNotFoundException>(() => SM.LoadFromContent("none.xml", typeof(int)));
         }
     }
