@@ -421,12 +421,10 @@ namespace Engine
             }
          }
       }
+      // One generator for every call, so calls within the same millisecond give different pitches.
+      Random rand = new Random();
       public void RandomPitch(SFX sound, float min, float max)
       {
-         // Seeded from the current millisecond, so two calls within the same millisecond produce
-         // the same pitch.
-         Random rand = new Random(DateTime.Now.Millisecond);
-
          // An instance is created, but not played, so the pitch can be set before the first play.
          if (sound.inst == null)
          {
@@ -549,11 +547,12 @@ namespace Engine
 
       public void CleanUpMusicList()
       {
-         // i-- re-checks the index after RemoveAt, because the following entry has shifted into
-         // it. Without it, back-to-back nulls would be skipped.
+         // Removes null entries and music whose tracks were unloaded. i-- re-checks the index
+         // after RemoveAt, because the following entry has shifted into it. Without it,
+         // back-to-back entries would be skipped.
          for (int i = 0; i < musicList.Count; i++)
          {
-            if (musicList[i] == null)
+            if (musicList[i] == null || musicList[i].tracks[0].IsDisposed)
             {
                musicList.RemoveAt(i);
                i--;
@@ -737,10 +736,10 @@ namespace Engine
          if (bLoadedNonGameplay == true)
          {
             // Unload frees every asset loaded through this manager, so instances still referring
-            // to them become disposed. soundList.Clear empties the whole list, including entries
-            // from the other groups.
+            // to them become disposed. Only the SFX whose sound was freed leave soundList; the
+            // other groups' entries stay.
             NonGameplayContent.Unload();
-            soundList.Clear();
+            soundList.RemoveAll(sound => sound.sfx.IsDisposed);
 
             TitleScreen = null;
             Overworld = null;
@@ -771,7 +770,7 @@ namespace Engine
          if (bLoadedGameplayMusic == true)
          {
             gameplayMusicContent.Unload();
-            soundList.Clear();
+            soundList.RemoveAll(sound => sound.sfx.IsDisposed);
 
             GameplayMusic = null;
 
@@ -787,7 +786,7 @@ namespace Engine
          if (bLoadedUsedEverywhere == true)
          {
             usedEverywhereContent.Unload();
-            soundList.Clear();
+            soundList.RemoveAll(sound => sound.sfx.IsDisposed);
 
             kids = null;
             medal = null;
@@ -807,7 +806,7 @@ namespace Engine
          if (bLoadedWorldIndependentGameplay == true)
          {
             WorldIndependentGameplayContent.Unload();
-            soundList.Clear();
+            soundList.RemoveAll(sound => sound.sfx.IsDisposed);
 
             StarRide = null;
             DeathJingle = null;

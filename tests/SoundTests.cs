@@ -32,11 +32,39 @@ namespace Engine.Tests
                 Assert.Null(SoundM.timePellets);
                 Assert.Null(SoundM.jump);
 
-                // Unloading one group empties the whole sound list.
                 Assert.False(SoundM.unloadUsedEverywhere());
                 Assert.Null(SoundM.confirm);
                 Assert.True(SoundM.loadUsedEverywhere());
-                Assert.Equal(6, SoundManager.soundList.Count);
+            });
+        }
+
+        [Fact]
+        public void UnloadingAGroupLeavesTheOthersInReachOfPauseAll()
+        {
+            GameHost.Run(() =>
+            {
+                // Another SoundManager's Final may have emptied the shared list.
+                SoundM.unloadUsedEverywhere();
+                SoundM.unloadNonGameplay();
+                SoundM.unloadWorldIndependentGameplay();
+                SoundM.loadUsedEverywhere();
+                SoundM.loadNonGameplay();
+                SoundM.loadWorldIndependentGameplay();
+                SoundM.loadGameplayMusic(SoundManager.GAMEPLAY_MUSIC_ID.CAVE);
+                SFX rain = SoundM.rain, select = SoundM.select, medal1 = SoundM.medal1;
+                SoundM.PlaySound(rain, false, true);
+                SoundM.PlaySound(select, false, true);
+
+                // Between levels, then at the start of the next.
+                SoundM.unloadGameplayMusic();
+                Assert.Contains(medal1, SoundManager.soundList);
+                SoundM.unloadNonGameplay();
+                Assert.DoesNotContain(medal1, SoundManager.soundList);
+                SoundM.PauseAllSounds();
+                Assert.Equal(SoundState.Paused, rain.inst.State);
+                Assert.Equal(SoundState.Paused, select.inst.State);
+                SoundM.StopAllSounds();
+                SoundM.unloadWorldIndependentGameplay();
             });
         }
 
