@@ -17,6 +17,8 @@ namespace Engine
 		/// about 71% opacity.
 		/// </summary>
 		private Color blur = new Color(new Vector4(255f));
+		// The back buffer's pixels, kept in colorBuffer for the next Draw.
+		private Color[] frame;
 
 		public MotionBlur() : base(40)
 		{
@@ -32,29 +34,32 @@ namespace Engine
 				true,
 				pp.BackBufferFormat,
 				pp.DepthStencilFormat);
+			frame = new Color[pp.BackBufferWidth * pp.BackBufferHeight];
 
-			GraphicsDevice.Clear(Color.Transparent);
-			// From construction onward, rendering goes into colorBuffer instead of the back
-			// buffer.
+			// colorBuffer starts transparent; rendering stays in the back buffer.
 			GraphicsDevice.SetRenderTarget(colorBuffer);
+			GraphicsDevice.Clear(Color.Transparent);
+			GraphicsDevice.SetRenderTarget(null);
 		}
 
 		public override void Final()
 		{
+			// Taken out of the game's draws before its buffer is released.
+			Game.Components.Remove(this);
+			colorBuffer.Dispose();
 			base.Final();
 		}
 
 		public override void Draw(GameTime gameTime)
 		{
-			// The stored buffer is blended over whatever render target is currently bound.
-			GM.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
+			// The stored buffer is blended over the new frame in the back buffer, at blur's alpha.
+			GM.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 			GM.spriteBatch.Draw(colorBuffer, fullscreenRect, null, blur);
 			GM.spriteBatch.End();
 
-			GraphicsDevice.SetRenderTarget(colorBuffer);
-			GM.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque);
-			GM.spriteBatch.Draw(colorBuffer, fullscreenRect, null, Color.White);
-			GM.spriteBatch.End();
+			// The blended frame is stored for the next Draw.
+			GraphicsDevice.GetBackBufferData(frame);
+			colorBuffer.SetData(frame);
 		}
 	}
 }

@@ -8,35 +8,35 @@ namespace Engine.Tests
     public class MotionBlurTests
     {
         [Fact]
-        public void MotionBlurRendersIntoItsBufferAndBlendsItBack()
+        public void MotionBlurBlendsThePreviousFrameOverTheNewOne()
         {
             GameHost.Run(() =>
             {
                 GraphicsDevice device = GraphicsManager.Inst.DeviceManager.GraphicsDevice;
                 MotionBlur blur = new MotionBlur();
+                Color[] pixel = new Color[1];
                 try
                 {
                     Assert.Equal(17, blur.DrawOrder);
-                    RenderTargetBinding[] bound = device.GetRenderTargets();
-                    Assert.Single(bound);
-                    RenderTarget2D buffer = (RenderTarget2D)bound[0].RenderTarget;
-                    Assert.Equal(1280, buffer.Width);
+                    Assert.Empty(device.GetRenderTargets());
 
+                    // The first frame shows as it is; the next one lies under 71% of it.
                     device.Clear(Color.Red);
                     blur.Draw(new GameTime());
-                    Assert.Same(buffer, device.GetRenderTargets()[0].RenderTarget);
-                    device.SetRenderTarget(null);
-                    Color[] data = new Color[1];
-                    buffer.GetData(0, new Rectangle(10, 10, 1, 1), data, 0, 1);
-                    Assert.Equal(Color.Red, data[0]);
+                    device.GetBackBufferData(new Rectangle(640, 500, 1, 1), pixel, 0, 1);
+                    Assert.Equal(Color.Red, pixel[0]);
+                    device.Clear(Color.Blue);
+                    blur.Draw(new GameTime());
+                    device.GetBackBufferData(new Rectangle(640, 500, 1, 1), pixel, 0, 1);
+                    Assert.InRange(pixel[0].R, 175, 187);
+                    Assert.InRange(pixel[0].B, 68, 80);
+                    Assert.Empty(device.GetRenderTargets());
                 }
                 finally
                 {
-                    // The game cannot present while the buffer stays bound.
-                    device.SetRenderTarget(null);
-                    GameHost.Game.Components.Remove(blur);
                     blur.Final();
                 }
+                Assert.DoesNotContain(blur, GameHost.Game.Components);
             });
         }
     }
