@@ -13,7 +13,6 @@ namespace Engine
 {
     public class LineStrip
     {
-        private const int NUM_PRIMITIVES = 1;
         private const int NUM_VERTICES = 2;
 
         public VertexPositionColorTexture[] vertices;
