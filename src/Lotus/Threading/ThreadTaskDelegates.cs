@@ -1,5 +1,5 @@
 //Project: Lotus
-//File: ThreadTask.cs
+//File: ThreadTaskDelegates.cs
 
 namespace Lotus.Threading
 {
