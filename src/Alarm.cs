@@ -66,9 +66,9 @@ namespace Engine
 
         #region Constructor/Initializer/Final
         /// <summary>
-        /// The id is always 34, whatever the alarm is used for.
+        /// The id is always IDs.ID.ALARM, whatever the alarm is used for.
         /// </summary>
-        public Alarm(int time) : base(34)
+        public Alarm(int time) : base((int)IDs.ID.ALARM)
         {
             maxTime = time;
             timeRemaining = time;

@@ -109,7 +109,7 @@ namespace Engine
             myNumFrames = frames;
             myFramesPerRow = framesPerRow;
             myFramesPerCol = framesPerCol;
-            myStartFrame = 1;
+            myStartFrame = START_FRAME;
             myEndFrame = myNumFrames;
             myLoopBackFrame = myStartFrame;
             myPlaybackMode = (int)MODES.LOOPING;
@@ -131,7 +131,7 @@ namespace Engine
             myNumFrames = 1;
             myFramesPerRow = 1;
             myFramesPerCol = 1;
-            myStartFrame = 1;
+            myStartFrame = START_FRAME;
             myEndFrame = myNumFrames;
             myLoopBackFrame = myStartFrame;
             myPlaybackMode = (int)MODES.LOOPING;

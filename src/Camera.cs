@@ -69,8 +69,8 @@ namespace Engine {
 
         public Camera ( int ID )
             : base ( ID ) {
-            this.UpdateOrder = 1;
-            this.DrawOrder = 1;
+            this.UpdateOrder = ( int ) UpdateOrdering.Camera;
+            this.DrawOrder = ( int ) DrawOrdering.Camera;
             rand = new Random ();
             position = new Microsoft.Xna.Framework.Vector3 ( 0, 0, Camera.CameraZ );
             INNER_BOX_OFFSET_W = GM.DeviceManager.PreferredBackBufferWidth * .25f;
@@ -154,9 +154,9 @@ namespace Engine {
                 // The projection is rebuilt only while zooming. setZoom and UpdateProjectionMatrix
                 // are the other places that set it.
                 projectionMatrix = Matrix.CreateOrthographic (
-                    1280.0f * curZoom,
-                    720.0f * curZoom,
-                    0.01f, 1000.0f );
+                    GraphicsManager.VIEWPORT_W * curZoom,
+                    GraphicsManager.VIEWPORT_H * curZoom,
+                    GraphicsManager.NEAR_PLANE, GraphicsManager.FAR_PLANE );
             }
             else if ( curZoom > zoomGoal ) {
                 if ( curZoom - .005f < zoomGoal ) {
@@ -167,9 +167,9 @@ namespace Engine {
                     curZoom -= zoomRateOfChange / 2;
                 }
                 projectionMatrix = Matrix.CreateOrthographic (
-                    1280.0f * curZoom,
-                    720.0f * curZoom,
-                    0.01f, 1000.0f );
+                    GraphicsManager.VIEWPORT_W * curZoom,
+                    GraphicsManager.VIEWPORT_H * curZoom,
+                    GraphicsManager.NEAR_PLANE, GraphicsManager.FAR_PLANE );
             }
 
             // Eye and target get the same offset, so shaking slides the view sideways without
@@ -186,8 +186,8 @@ namespace Engine {
         private void UpdateFrustum () {
             // This must use the same 1280x720 base size as the orthographic projection, or culling
             // will disagree with what is actually drawn.
-            float viewFrustumWidth = 1280f * curZoom;
-            float viewFrustumHeight = 720f * curZoom;
+            float viewFrustumWidth = GraphicsManager.VIEWPORT_W * curZoom;
+            float viewFrustumHeight = GraphicsManager.VIEWPORT_H * curZoom;
 
             // Centred on position, not lookAt. The two are equal after Update, but jump and
             // moveEyeWithLookAt can set position first.
@@ -203,9 +203,9 @@ namespace Engine {
 
         public void UpdateProjectionMatrix () {
             projectionMatrix = Matrix.CreateOrthographic (
-                    1280.0f * curZoom,
-                    720.0f * curZoom,
-                    0.01f, 1000.0f );
+                    GraphicsManager.VIEWPORT_W * curZoom,
+                    GraphicsManager.VIEWPORT_H * curZoom,
+                    GraphicsManager.NEAR_PLANE, GraphicsManager.FAR_PLANE );
         }
 
         public override void Draw ( GameTime gameTime ) {
@@ -266,9 +266,9 @@ namespace Engine {
         public void setZoom ( float value ) {
             curZoom = value;
             projectionMatrix = Matrix.CreateOrthographic (
-                    1280.0f * curZoom,
-                    720.0f * curZoom,
-                    0.01f, 1000.0f );
+                    GraphicsManager.VIEWPORT_W * curZoom,
+                    GraphicsManager.VIEWPORT_H * curZoom,
+                    GraphicsManager.NEAR_PLANE, GraphicsManager.FAR_PLANE );
         }
         public void setZoomGoal ( float value ) {
             zoomGoal = value;

@@ -43,7 +43,7 @@ namespace Engine
 
         public LineStrip(Vector3 vert1, Vector3 vert2, Color color)
         {
-            vertices = new VertexPositionColorTexture[2];
+            vertices = new VertexPositionColorTexture[NUM_VERTICES];
             vertices[0] = new VertexPositionColorTexture(vert1, color, new Vector2(0f, 0f));
             vertices[1] = new VertexPositionColorTexture(vert2, color, new Vector2(0f, 0f));
             tex = CM.Load<Texture2D>(ContentManager2.Directory.Misc, "Misc\\C_Line");

@@ -160,7 +160,7 @@ namespace Engine
         }
 
         public ImageFont(string text, Camera cam)
-            : this(text, DEFAULT_FONT_NAME, null, DEFAULT_WIDTH, DEFAULT_HEIGHT, 1f, -1, cam)
+            : this(text, DEFAULT_FONT_NAME, null, DEFAULT_WIDTH, DEFAULT_HEIGHT, 1f, (int)ALIGN.LEFT, cam)
         {
         }
 
@@ -170,7 +170,7 @@ namespace Engine
         }
 
         public ImageFont()
-            : this("", DEFAULT_FONT_NAME, null, DEFAULT_WIDTH, DEFAULT_HEIGHT, 1f, -1, null)
+            : this("", DEFAULT_FONT_NAME, null, DEFAULT_WIDTH, DEFAULT_HEIGHT, 1f, (int)ALIGN.LEFT, null)
         {
         }
 

@@ -175,7 +175,7 @@ namespace Engine
 
             PlayerIndex controlling = playerIndex;
             if (playerIndex == unchecked((PlayerIndex) (-1))) {
-                controlling = 0;
+                controlling = PlayerIndex.One;
             }
 
             // Only the controlling pad is read. Other pads keep their last values, so the

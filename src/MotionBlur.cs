@@ -20,7 +20,7 @@ namespace Engine
 		// The back buffer's pixels, kept in colorBuffer for the next Draw.
 		private Color[] frame;
 
-		public MotionBlur() : base(40)
+		public MotionBlur() : base((int)IDs.ID.POST_PROC)
 		{
 			DrawOrder = 17;
 			blur.A = 181;

@@ -64,7 +64,7 @@ namespace Engine {
 
 		//Resets all the vital values to defaults...
 		public void Clear() {
-			myCurFrame = 1;
+			myCurFrame = Animation.START_FRAME;
 			myPrevFrame = myCurFrame;
 			myWidth = 32;
 			myHeight = 32;
@@ -103,7 +103,7 @@ namespace Engine {
 		//Constructor w/ no matching Animation (EX: use as alpha mask)
 		public Sprite(Texture2D tex, float width, float height, bool alphaBlend = true) {
 			myAnimations		= new List<Animation>();
-			myAnimations.Add	(new Animation("C_defaultAni", tex, 1, 1, 1));
+			myAnimations.Add	(new Animation(Animation.DEFAULT, tex, 1, 1, 1));
 			myCurAnimation		= myAnimations[0];
 			myPrevAnimation		= myCurAnimation;
 			Init					(width, height, alphaBlend);
@@ -119,7 +119,7 @@ namespace Engine {
 		//Constructor w/ no texture OR animation!  Use when using per-poly color instead of an image...
 		public Sprite(float width, float height, bool alphaBlend = true) {
 			myAnimations		= new List<Animation>();
-			myAnimations.Add	(new Animation("C_defaultAni"));
+			myAnimations.Add	(new Animation(Animation.DEFAULT));
 			myCurAnimation		= myAnimations[0];
 			myPrevAnimation		= myCurAnimation;
 			Init					(width, height, alphaBlend);
@@ -134,7 +134,7 @@ namespace Engine {
 		private void Init(float width, float height, bool alphaBlend) {
 			myWidth = width;
 			myHeight = height;
-			myCurFrame = 1;
+			myCurFrame = Animation.START_FRAME;
 			myPrevFrame = myCurFrame;
 			myCounter = 0;
 
@@ -159,7 +159,7 @@ namespace Engine {
 			myVerts = new VertexPositionColorTexture[QUAD];
 			// Two triangles over four corners: (0,1,2) and (3,0,2), so six indices share verts 0
 			// and 2 along the diagonal.
-			myIndices = new short[QUAD + NUM_PRIMITIVES];
+			myIndices = new short[NUM_INDICES];
 			myIndices[0] = 0;
 			myIndices[1] = 1;
 			myIndices[2] = 2;
@@ -335,9 +335,9 @@ namespace Engine {
 			resetUVs();
 
 			//Apply offsets
-			for (int i=0; i<4; i++)
+			for (int i=0; i<QUAD; i++)
 				myVerts[i].TextureCoordinate.Y += myStrideV*row;
-			for (int i=0; i<4; i++)
+			for (int i=0; i<QUAD; i++)
 				myVerts[i].TextureCoordinate.X += myStrideU*col;
 		}
 
