@@ -131,7 +131,7 @@ namespace Engine
 
         public double getDirectionRad(ref Vector2 dir)
         {
-            return ((double)Math.Atan2((double)dir.Y, (double)dir.X));
+            return Math.Atan2(dir.Y, dir.X);
         }
 
         public double getDirectionRad()
@@ -141,12 +141,12 @@ namespace Engine
             // vector has no direction and gives 0.
             if (direction.X == 0 && direction.Y == 0)
                 return 0;
-            double temp = (double)Math.Atan((double)(direction.Y / direction.X));
+            double angle = Math.Atan(direction.Y / direction.X);
 
             if (direction.X < 0)
-                temp += Math.PI;
+                angle += Math.PI;
 
-            return temp;
+            return angle;
         }
 
         public double getDirectionDeg()
@@ -215,9 +215,9 @@ namespace Engine
             BoundingBox B = new BoundingBox(bPos1, bPos2);
 
             Matrix camMatrix = CameraManager.Inst.GameCam.viewMatrix * CameraManager.Inst.GameCam.projectionMatrix;
-            BoundingFrustum frustrum = new BoundingFrustum(camMatrix);
+            BoundingFrustum frustum = new BoundingFrustum(camMatrix);
 
-            return B.Intersects(frustrum);
+            return B.Intersects(frustum);
         }
 
         /// <summary>

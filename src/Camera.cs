@@ -72,7 +72,7 @@ namespace Engine {
             this.UpdateOrder = ( int ) UpdateOrdering.Camera;
             this.DrawOrder = ( int ) DrawOrdering.Camera;
             rand = new Random ();
-            position = new Microsoft.Xna.Framework.Vector3 ( 0, 0, Camera.CameraZ );
+            position = new Vector3 ( 0, 0, Camera.CameraZ );
             INNER_BOX_OFFSET_W = GM.DeviceManager.PreferredBackBufferWidth * .25f;
             INNER_BOX_OFFSET_H = GM.DeviceManager.PreferredBackBufferHeight * .25f;
 

@@ -163,7 +163,7 @@ namespace Engine
             Vector3 diff = vert2 - vert1;
             diff.Normalize();
 
-            //temp is the Z cross with diff so we can calculate a perp. vec
+            //perpVec is the Z cross with diff so we can calculate a perp. vec
             Vector3 perpVec = Vector3.Cross(diff, -Vector3.UnitZ);
             // Z is kept at 0, so the band lies flat at the depth of its two points.
             perpVec.Z = 0;

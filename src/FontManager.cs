@@ -183,11 +183,9 @@ namespace Engine
             {
                 int[] data = new int[FRAMES_PER_FONT];
 
-                string next;
                 for (int i = 0; i < FRAMES_PER_FONT; i++)
                 {
-                    next = stream.ReadLine();
-                    data[i] = Int32.Parse(next);
+                    data[i] = Int32.Parse(stream.ReadLine());
                 }
                 stream.Close();
 
@@ -207,8 +205,7 @@ namespace Engine
 
             for (int i = 0; i < mySpacing.Length; i++)
             {
-                float fontWidth = (float)myWidth;
-                float ratioToNormal = fontWidth / DEFAULT_WIDTH;
+                float ratioToNormal = (float)myWidth / DEFAULT_WIDTH;
 
                 //Equation for how spacing should look relative to Normal font (32x32) with pixel distance = 24
                 mySpacing[i] = (int)(SpacingTable[myFontName][i] * ratioToNormal);
@@ -252,13 +249,13 @@ namespace Engine
             for (int i = 0; i < mySprites.Length; i++)
             {
                 //Get this character
-                char text = myText[i];
+                char character = myText[i];
 
-                if (text != LINE_BREAK_CHAR)
+                if (character != LINE_BREAK_CHAR)
                 {
                     mySprites[i] = new Sprite(myAni, myWidth * mySize, myHeight * mySize, true);
                     // A frame number is always CHAR_SET index plus one.
-                    mySprites[i].setFrame(CHAR_SET.IndexOf(text) + 1);
+                    mySprites[i].setFrame(CHAR_SET.IndexOf(character) + 1);
                 }
                 //Reset the x offset to 0 and increment the y
                 else
@@ -318,13 +315,13 @@ namespace Engine
             for (int i = 0; i < myText.Length; i++)
             {
                 //Get this character
-                char text = myText[i];
+                char character = myText[i];
 
-                if (text != LINE_BREAK_CHAR)
+                if (character != LINE_BREAK_CHAR)
                 {
                     if (mySprites[i] == null)
                         mySprites[i] = new Sprite(myAni, myWidth * mySize, myHeight * mySize, true);
-                    mySprites[i].setFrame(CHAR_SET.IndexOf(text) + 1);
+                    mySprites[i].setFrame(CHAR_SET.IndexOf(character) + 1);
                 }
                 //Reset the x offset to 0 and increment the y
                 else

@@ -14,21 +14,18 @@ namespace Engine
 		/// </summary>
 		public static Vector2 ProjectVector(Vector2 Source, Vector2 Target)
 		{
-			float temp = 0;
-			Vector2.Dot(ref Source, ref Target, out temp);
+			float dot;
+			Vector2.Dot(ref Source, ref Target, out dot);
 
-			Vector2 proj = (temp / Target.LengthSquared()) * Target;
-
-			return proj;
+			return (dot / Target.LengthSquared()) * Target;
 		}
 
 		public static Vector3 ProjectVector(Vector3 Source, Vector3 Target)
 		{
-			float temp = 0;
-			Vector3.Dot(ref Source, ref Target, out temp);
-			Vector3 proj = (temp / Target.LengthSquared()) * Target;
+			float dot;
+			Vector3.Dot(ref Source, ref Target, out dot);
 
-			return proj;
+			return (dot / Target.LengthSquared()) * Target;
 		}
 
 		/// <summary>
@@ -73,8 +70,7 @@ namespace Engine
 			Vector3 result = Vector3.Zero;
 			Vector3 forward = Vector3.Transform(Vector3.Forward, quat);
 			Vector3 up = Vector3.Transform(Vector3.Up, quat);
-			Vector3 dir = Vector3.Zero;
-			dir = Vector3.Normalize(-forward); 
+			Vector3 dir = Vector3.Normalize(-forward);
 			
 			// Pitch comes from the backward direction's height, and yaw from its heading in the XZ
 			// plane.
@@ -121,21 +117,21 @@ namespace Engine
 		{	
 			// Solves (origin + t·dir)·n = planeD for t. With origin 0, dir and n both (0,1,0) and
 			// planeD 5, t = 5.
-			float temp = 0;
-			Vector3.Dot(ref vnRayVector, ref vnPlaneNormal, out temp);
+			float rayDotNormal;
+			Vector3.Dot(ref vnRayVector, ref vnPlaneNormal, out rayDotNormal);
 
-			if (temp == 0)
+			if (rayDotNormal == 0)
 			{
 				// A negative t means the plane lies behind the origin. This same −1 is also
 				// returned for parallel rays.
 				return -1f;
 			}
 
-			float result = 0;
+			float result;
 			Vector3.Dot(ref vRayOrigin, ref vnPlaneNormal, out result);
 			result = planeD - result;
 
-			return result / temp;
+			return result / rayDotNormal;
 		}
 
 		/// <summary>

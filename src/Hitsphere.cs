@@ -77,9 +77,9 @@ namespace Engine
         /// <param name="hs2">Specifies the second Hitsphere object.</param>
         public static bool collisionTest(Hitsphere hs1, Hitsphere hs2)
         {
-            Vector2 vect_betweenPointsb = hs1.pos_world - hs2.pos_world;
+            Vector2 vect_betweenPoints = hs1.pos_world - hs2.pos_world;
             // Compares squared distances, so no square root is needed.
-            float distSq = vect_betweenPointsb.X * vect_betweenPointsb.X + vect_betweenPointsb.Y * vect_betweenPointsb.Y;
+            float distSq = vect_betweenPoints.X * vect_betweenPoints.X + vect_betweenPoints.Y * vect_betweenPoints.Y;
 
             float colDist = hs1.radius + hs2.radius;
 
@@ -96,9 +96,9 @@ namespace Engine
         /// <param name="radB">Specifies the second Hitsphere object's radius.</param>
         public static bool collisionTest(ref Vector3 pointA, float radA, ref Vector3 pointB, float radB)
         {
-            Vector3 vect_betweenPointsb = pointA - pointB;
+            Vector3 vect_betweenPoints = pointA - pointB;
             // Only X and Y count; Z is ignored, so the points are compared as if on one plane.
-            float distSq = vect_betweenPointsb.X * vect_betweenPointsb.X + vect_betweenPointsb.Y * vect_betweenPointsb.Y;
+            float distSq = vect_betweenPoints.X * vect_betweenPoints.X + vect_betweenPoints.Y * vect_betweenPoints.Y;
 
             float colDist = radA + radB;
 
@@ -112,8 +112,8 @@ namespace Engine
         /// <param name="point">Specifies a point in space.</param>
         public static bool collisionTest(Hitsphere hs1, Vector2 point)
         {
-            Vector2 vect_betweenPointsb = hs1.pos_world - point;
-            float distSq = vect_betweenPointsb.X * vect_betweenPointsb.X + vect_betweenPointsb.Y * vect_betweenPointsb.Y;
+            Vector2 vect_betweenPoints = hs1.pos_world - point;
+            float distSq = vect_betweenPoints.X * vect_betweenPoints.X + vect_betweenPoints.Y * vect_betweenPoints.Y;
 
             // A point exactly on the edge counts as inside.
             return (distSq <= hs1.radius * hs1.radius);

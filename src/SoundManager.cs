@@ -435,8 +435,7 @@ namespace Engine
          {
             // Maps 0..1 onto min..max. For example, with min -0.2, max 0.2 and NextDouble 0.75,
             // the result is -0.2 + 0.75 * 0.4 = 0.1.
-            float randPitch = min + (float)rand.NextDouble() * (max - min);
-            sound.inst.Pitch = randPitch;
+            sound.inst.Pitch = min + (float)rand.NextDouble() * (max - min);
          }
       }
       public void PitchReset(SFX sound)

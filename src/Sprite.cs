@@ -324,12 +324,10 @@ namespace Engine {
 		}
 		//Offsets the UVs to the cell of the current frame
 		public void updateUVs() {
-			int row = 0;						//variable to hold the row number
-			int col = 0;						//variable to hold the column number
 			// Row and column come from the animation's own layout; each step shifts UVs by one
 			// stride.
-			row = getCurAnimation().getRowOfFrame(myCurFrame);
-			col = getCurAnimation().getColOfFrame(myCurFrame);
+			int row = getCurAnimation().getRowOfFrame(myCurFrame);
+			int col = getCurAnimation().getColOfFrame(myCurFrame);
 			
 			//Reset UV's for potential rotation
 			resetUVs();
@@ -806,25 +804,25 @@ namespace Engine {
 		}
 		public void setColor(Color color, bool setAlphaAsWell = false) {
 
-			float myR = color.R;
-			float myG = color.G;
-			float myB = color.B;
-			float myA = color.A;
+			float r = color.R;
+			float g = color.G;
+			float b = color.B;
+			float a = color.A;
 
 			// Converts 0–255 bytes to 0–1; e.g. 128 becomes about 0.502.
-			if (myR != 0)
-				myR /= 255.0f;
-			if (myG != 0)
-				myG /= 255.0f;
-			if (myB != 0)
-				myB /= 255.0f;
-			if (myA != 0)
-				myA /= 255.0f;
+			if (r != 0)
+				r /= 255.0f;
+			if (g != 0)
+				g /= 255.0f;
+			if (b != 0)
+				b /= 255.0f;
+			if (a != 0)
+				a /= 255.0f;
 
-			setColor(myR, myG, myB);
+			setColor(r, g, b);
 
 			if (setAlphaAsWell)
-				setAlpha(myA);
+				setAlpha(a);
 		}
 
 		public void setColor(Vector3 color) {
