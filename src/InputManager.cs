@@ -174,7 +174,7 @@ namespace Engine
             }
 
             PlayerIndex controlling = playerIndex;
-            if (playerIndex == unchecked((PlayerIndex) (-1))) {
+            if (playerIndex == (PlayerIndex)(-1)) {
                 controlling = PlayerIndex.One;
             }
 
